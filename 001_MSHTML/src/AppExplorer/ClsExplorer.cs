@@ -21,6 +21,7 @@ namespace AppExplorer
         static int ParseLinkDepth = 0;
 
         private static List<AutomationElement> AEList;
+        internal static List<MyStruct> ElementList = new List<MyStruct>();
         private static List<int> ElementDepthList;
         /// <summary>
         /// Parallel to ElementList by index: 1 means readable, 0 means suppressed by
@@ -1081,13 +1082,13 @@ namespace AppExplorer
                         {
                             {
                                 object id = children[i];
-                                Name = sao.IAccessible[id];
+                                Name = sao.IAccessible.get_accName(id);
                                 if (Name == null) Name = "";
 
-                                Role = sao.IAccessible.get_accRole(id);
+                                Role = (int)sao.IAccessible.get_accRole(id);
                                 string rstext = RoleText(Role);
                                 rstext.ToUpper();
-                                State = sao.IAccessible.get_accState(id);
+                                State = (int)sao.IAccessible.get_accState(id);
                                 if (Name.Length > WrapLength)
                                 {
                                     string s = "";

@@ -145,7 +145,7 @@ namespace AppExplorer
                 IHTMLDocument2 aDoc = null;
                 try
                 {
-                    aDoc = aElem.document;
+                    aDoc = (IHTMLDocument2)aElem.document;
                 }
                 catch (Exception X)
                 {
@@ -424,8 +424,8 @@ namespace AppExplorer
             }
             if (aStyle.left != null && aStyle.top != null)
             {
-                string l = aStyle.left;
-                string t = aStyle.top;
+                string l = aStyle.left.ToString();
+                string t = aStyle.top.ToString();
                 // Only both offsets negative counts as moved off the page. Left "-9999px" with top
                 // "-9999px" hides the element; left "-9999px" with top "auto" does not.
                 if (l.Contains("-") && t.Contains("-"))
@@ -846,7 +846,7 @@ namespace AppExplorer
                                     if (accChildren[i] is Int32)
                                     {
                                         Object v = accChildren[i];
-                                        ROLE = sao.IAccessible.get_accRole(v);
+                                        ROLE = (int)sao.IAccessible.get_accRole(v);
                                         if (ROLE == ROLE_SYSTEM_PANE)
                                         {
                                             ClsDebug.Print("AccExp.Child:PANE");

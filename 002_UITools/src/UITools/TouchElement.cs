@@ -70,6 +70,7 @@ namespace UITools
         static int Enum_HTML_CNT = 0;   // only update the saved objects if number of HTML elements changed (even it's quite uncertain to track)
         static List<int> ElementDepthList;  // for readng out tree traversing method - for desktop controls not for acc enum
 
+        static List<SystemAccessibleObject> AccList = null;  // the objects of that enumeration, AccVarList's child id within each
         static List<object> AccVarList = null;   // in enumeration (of controls) we need to get back that caller item could be an acc obj or integer (within obj)
                                                  // so saving the index as well
 
@@ -820,7 +821,7 @@ namespace UITools
                     {
                         // accLocation writes width and height into right and bottom.
                         AccList[i].IAccessible.accLocation(out left, out top, out right, out bottom, varI);
-                        str1 = AccList[i].IAccessible[varI];
+                        str1 = AccList[i].IAccessible.get_accName(varI);
                     }
                     catch { str1 = ""; }
                 }

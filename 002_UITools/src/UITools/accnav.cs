@@ -9,6 +9,7 @@ namespace UITools
 {
 	internal static partial class AccNav
 	{
+		static SystemAccessibleObject AO;   // what AccFromPoint found last
 
 		/// <summary>
 		/// Returns 1 when an accessible object is found at the screen point, else 0. AccName and
