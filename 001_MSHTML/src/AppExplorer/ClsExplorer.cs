@@ -27,7 +27,7 @@ namespace AppExplorer
         /// Parallel to ElementList by index: 1 means readable, 0 means suppressed by
         /// CleanElementList.
         /// </summary>
-        private static List<int> ElementStatus;
+        internal static List<int> ElementStatus = new List<int>();
         private static System.Timers.Timer _timer;
 
         [DllImport("oleacc.dll")]
@@ -89,18 +89,19 @@ namespace AppExplorer
         public static bool Active() { return ExplorerActive; }
 
         /// <summary>
-        /// Only sURL is filled, from the current entry. hwnd and sTitle are not used, and the
-        /// result is always 0.
+        /// The URL and title of the current entry's page. hwnd is not used, and the result is
+        /// always 0.
         /// </summary>
         public static int GetDocInfo(int hwnd, ref string sURL, ref string sTitle)
         {
-            sURL = ClsHTML.GetDocUrl(ElementList[ElIndex].Acc); 
+            sURL = ClsHTML.GetDocUrl(ElementList[ElIndex].Acc, ref sTitle); 
             return 0;
         }
 
         public static int FindFocusedHTML()
         {
             int srcIndex = 0;
+            ClsHTML.GetActiveElement(ref srcIndex);
 
             for (int i = 0; i < ElementList.Count(); i++)
             {
@@ -680,7 +681,7 @@ namespace AppExplorer
         /// depth, up to the first entry whose depth is not greater. A rule that suppresses entry j
         /// ends with continue, so the later rules are not tried for it.
         /// </summary>
-        private static void CleanElementList()
+        internal static void CleanElementList()
         {
 
             for (int j = 0; j < ElementList.Count; j++)
@@ -855,7 +856,7 @@ namespace AppExplorer
                                 && Element == ElementList[j + 2].Name)
                     {
                         ElementStatus[j + 1] = 0;
-                        ElementStatus[j + 1] = 0;
+                        ElementStatus[j + 2] = 0;
                     }
 
                     // A cell whose name contains its child text's name is suppressed. Example: a
@@ -1144,7 +1145,7 @@ namespace AppExplorer
         /// it always appends to both, so the two lists stay the same length. New entries start
         /// readable (1).
         /// </summary>
-        static void AddToList(SystemAccessibleObject sao, int depth, string info, string Name, int Role, int State)
+        internal static void AddToList(SystemAccessibleObject sao, int depth, string info, string Name, int Role, int State)
         {
             MyStruct elm = new MyStruct();
                                 

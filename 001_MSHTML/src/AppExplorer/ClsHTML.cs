@@ -225,7 +225,11 @@ namespace AppExplorer
         }
 
         //////////////////////////////////////////////////////
-        public static string GetDocUrl(SystemAccessibleObject ao)
+        /// <summary>
+        /// The URL of the page that holds the object, and its title in Title; "" when the object
+        /// is no page element.
+        /// </summary>
+        public static string GetDocUrl(SystemAccessibleObject ao, ref string Title)
         {
             string Ret = "";
 
@@ -241,11 +245,16 @@ namespace AppExplorer
 
             if (ThisElem != null)
             {
+                IHTMLElement aRoot = ThisElem;
                 IHTMLElement aPar = ThisElem.parentElement;
                 while (aPar != null)
                 {
+                    aRoot = aPar;
                     aPar = aPar.parentElement;
                 }
+                IHTMLDocument2 aDoc = (IHTMLDocument2)aRoot.document;
+                Ret = aDoc.url;
+                Title = aDoc.title;
             }
             return Ret;
         }
