@@ -21,6 +21,8 @@ namespace System.Windows.Automation
         public static readonly AutomationProperty IsSelectionItemPatternAvailableProperty = new AutomationProperty(30036, "AutomationElementIdentifiers.IsSelectionItemPatternAvailableProperty");
         public static readonly AutomationProperty IsTogglePatternAvailableProperty = new AutomationProperty(30041, "AutomationElementIdentifiers.IsTogglePatternAvailableProperty");
         public static readonly AutomationProperty IsValuePatternAvailableProperty = new AutomationProperty(30043, "AutomationElementIdentifiers.IsValuePatternAvailableProperty");
+        public static readonly AutomationEvent MenuOpenedEvent = new AutomationEvent(20003, "AutomationElementIdentifiers.MenuOpenedEvent");
+        public static readonly object NotSupported = new object();
 
         // The node's data, filled from the XML by StandInDesktop.Fill.
         internal ControlType type;
@@ -32,6 +34,9 @@ namespace System.Windows.Automation
         internal bool? selected;            // null: no SelectionItem pattern
         internal double[] range;            // min, max, value, largechange; null: no RangeValue pattern
         internal int page;                  // 1 or -1 on a scroll bar's page button
+        internal int? caret;                // the caret's offset in value; null: no Text pattern
+        internal string[] font;             // name, size, color of the field's text; null: not given
+        internal bool? expanded;            // null: no ExpandCollapse pattern
         internal bool inControl = true, inContent = true;
         internal AutomationElement parent;
         internal readonly List<AutomationElement> children = new List<AutomationElement>();
@@ -50,6 +55,8 @@ namespace System.Windows.Automation
         public static AutomationElement FromPoint(Point pt) => StandInDesktop.Hit(StandInDesktop.Root, pt.X, pt.Y) ?? StandInDesktop.Root;
 
         public AutomationElementInformation Current => new AutomationElementInformation(this);
+
+        public void SetFocus() => StandInDesktop.SetFocus(this);
 
         public struct AutomationElementInformation
         {
@@ -114,6 +121,8 @@ namespace System.Windows.Automation
             : p == TogglePattern.Pattern ? toggle != null
             : p == SelectionItemPattern.Pattern ? selected != null
             : p == RangeValuePattern.Pattern ? range != null
+            : p == TextPattern.Pattern ? caret != null
+            : p == ExpandCollapsePattern.Pattern ? expanded != null
             : p == InvokePattern.Pattern && (type == ControlType.Button || type == ControlType.MenuItem || type == ControlType.Hyperlink || type == ControlType.SplitButton);
 
         public object GetCurrentPattern(AutomationPattern pattern) =>
@@ -126,6 +135,8 @@ namespace System.Windows.Automation
                 : pattern == TogglePattern.Pattern ? new TogglePattern(this)
                 : pattern == SelectionItemPattern.Pattern ? new SelectionItemPattern(this)
                 : pattern == RangeValuePattern.Pattern ? new RangeValuePattern(this)
+                : pattern == TextPattern.Pattern ? new TextPattern(this)
+                : pattern == ExpandCollapsePattern.Pattern ? new ExpandCollapsePattern(this)
                 : (object)new InvokePattern(this);
             return patternObject != null;
         }

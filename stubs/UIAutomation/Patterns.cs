@@ -1,4 +1,4 @@
-// Stand-in for UI Automation's control patterns (Value, Toggle, SelectionItem, Invoke, RangeValue) over the stand-in desktop's elements.
+// Stand-in for UI Automation's control patterns (Value, Toggle, SelectionItem, Invoke, RangeValue, ExpandCollapse) over the stand-in desktop's elements.
 namespace System.Windows.Automation
 {
     public enum ToggleState
@@ -137,6 +137,42 @@ namespace System.Windows.Automation
             public double Maximum => e.range[1];
             public double Value => e.range[2];
             public double LargeChange => e.range[3];
+        }
+    }
+
+    public enum ExpandCollapseState
+    {
+        Collapsed,
+        Expanded,
+        PartiallyExpanded,
+        LeafNode,
+    }
+
+    public class ExpandCollapsePattern
+    {
+        public static readonly AutomationPattern Pattern = new AutomationPattern(10005, "ExpandCollapsePatternIdentifiers.Pattern");
+
+        readonly AutomationElement element;
+
+        internal ExpandCollapsePattern(AutomationElement element)
+        {
+            this.element = element;
+        }
+
+        public ExpandCollapsePatternInformation Current => new ExpandCollapsePatternInformation(element);
+
+        public void Expand() => element.expanded = true;
+
+        public struct ExpandCollapsePatternInformation
+        {
+            readonly AutomationElement e;
+
+            internal ExpandCollapsePatternInformation(AutomationElement e)
+            {
+                this.e = e;
+            }
+
+            public ExpandCollapseState ExpandCollapseState => e.expanded == true ? ExpandCollapseState.Expanded : ExpandCollapseState.Collapsed;
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Windows desktop that UI Automation reads: a tree of elements loaded from XML, whose focus, selection and value changes raise the registered handlers.
+// Stand-in for the Windows desktop that UI Automation reads: a tree of elements loaded from XML, whose focus, selection and value changes and opened menus raise the registered handlers.
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -56,6 +56,9 @@ namespace System.Windows.Automation
             e.selected = (bool?)x.Attribute("selected");
             e.range = Numbers(x, "range", 4);
             e.page = (int?)x.Attribute("page") ?? 0;
+            e.caret = (int?)x.Attribute("caret");
+            e.font = ((string)x.Attribute("font"))?.Split(',');
+            e.expanded = (bool?)x.Attribute("expanded");
             e.inControl = (bool?)x.Attribute("control") ?? true;
             e.inContent = (bool?)x.Attribute("content") ?? true;
             if ((bool?)x.Attribute("focused") == true)
@@ -166,6 +169,8 @@ namespace System.Windows.Automation
             e.value = value;
             Automation.Raise(e, new AutomationPropertyChangedEventArgs(ValuePattern.ValueProperty, old, value));
         }
+
+        public static void OpenMenu(AutomationElement menu) => Automation.Raise(menu, new AutomationEventArgs(AutomationElement.MenuOpenedEvent));
 
         // Off -> On -> Off; Indeterminate goes to On, as in UI Automation's cycle.
         internal static void Toggle(AutomationElement e)

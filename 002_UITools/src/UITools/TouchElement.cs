@@ -495,6 +495,8 @@ namespace UITools
                         Cap++;
                         // Limits the climb to 50 ancestors.
                         if (Cap > 50) { break; }
+                        // Past the root there is no parent to ask: nothing is next.
+                        if (el == null) { break; }
                     }
                 }
 
@@ -540,6 +542,7 @@ namespace UITools
                         }
                         Cap++;
                         if (Cap > 50) { break; }
+                        if (el == null) { break; }
                     }
                 }
                 
@@ -575,6 +578,7 @@ namespace UITools
                         }
                         Cap++;
                         if (Cap > 50) { break; }
+                        if (el == null) { break; }
                     }
                 }
             }
@@ -654,7 +658,7 @@ namespace UITools
 
         // this came from extraction by targeted accessible scope for a window
         // so the element might be a point-pinpointed button, check boxz, etc 
-        static string GetElementText(AutomationElement El)
+        internal static string GetElementText(AutomationElement El)
         {
             string txt = "";  // might be all value 
             string val_Name = "";
@@ -850,11 +854,13 @@ namespace UITools
 
                         str1 = AccList[i].Name;
                         if (str1 != null) { OutputDebugString(str1); } // pass all the elems which have a nice name
+                        // Width and height, as accLocation gives them above: the edges follow
+                        // from left and top below.
                         System.Drawing.Rectangle rect = AccList[i].Location;
                         left = rect.Left;
                         top = rect.Top;
-                        right = rect.Right;
-                        bottom = rect.Bottom;
+                        right = rect.Width;
+                        bottom = rect.Height;
                     }
                     catch { str1 = ""; }
                 }
@@ -919,9 +925,10 @@ namespace UITools
             uint acCResult = AccessibleChildren(sao.IAccessible, 0, (numChildren * 2), accessibleChildren, out numChildrenAvailable);
             if ((acCResult == 0) || (acCResult == 1))
             {
-                // A single non-negative integer child is not expanded. Any other result is walked
-                // slot by slot.
-                if (!((numChildrenAvailable == 1) && (accessibleChildren[0] is int) && ((int)accessibleChildren[0] >= 0)))
+                // A lone negative integer is an error result, not a child id, and is skipped, as in
+                // ClsExplore and ClsHTML. Any other result, a lone simple child too, is walked slot
+                // by slot.
+                if (!((numChildrenAvailable == 1) && (accessibleChildren[0] is int) && ((int)accessibleChildren[0] < 0)))
                 {
                     for (int i = 0; i < accessibleChildren.Length; i++)
                     {

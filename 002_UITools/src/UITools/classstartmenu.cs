@@ -12,7 +12,14 @@ namespace UITools
 	{
 		[DllImport("kernel32.dll", CharSet = CharSet.Auto)]
 		public static extern void OutputDebugString(string message);
+
+		[DllImport("user32.dll")]
+		static extern bool PostMessage(IntPtr hWnd, uint Msg, IntPtr wParam, IntPtr lParam);
+
 		private int refHwnd;
+
+		private int wmHwnd;		// the window that hears of each focus change, and its message
+		private uint wmMessage;
 
 		private bool FocusHookEnabled;
 
@@ -42,7 +49,19 @@ namespace UITools
 			}
 		}
 
-		public void SetWMCallBack() {}
+		public void SetWMCallBack(int hwnd, uint EventMessage) {
+			wmHwnd = hwnd;
+			wmMessage = EventMessage;
+		}
+
+		/// <summary>
+		/// Posts Message to the window hwnd. PostMessage is Windows-only: elsewhere it throws, and
+		/// only the debug line shows that the event came.
+		/// </summary>
+		internal static void PostWM(int hwnd, uint Message) {
+			try { PostMessage((IntPtr)hwnd, Message, IntPtr.Zero, IntPtr.Zero); }
+			catch (SystemException X) { OutputDebugString("UI.PostWM.err " + X.Message); }
+		}
 
 		//--------------------------------------------------------
 		private int FocusHook(int hwnd) {
@@ -89,6 +108,7 @@ namespace UITools
 		private void OnFocusChange(object src,AutomationFocusChangedEventArgs e)
 		{
 			OutputDebugString("UI.StartMenu.FOCUS EVENT.Entry");
+			PostWM(wmHwnd, wmMessage);
 		}
 		//--------------------------------------------------------------------------
 		//http://msdn.microsoft.com/en-us/library/ms745534.aspx?ppud=4

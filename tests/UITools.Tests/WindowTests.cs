@@ -1,0 +1,56 @@
+using UITools;
+using Xunit;
+
+public class WindowTests
+{
+    const string Windows =
+        "<Window name='Editor' hwnd='600'>" +
+        "  <Edit name='Body' value='draft'/>" +
+        "  <StatusBar name='Ready'><Text name='Line 1'/><Text name='Col 5'/></StatusBar>" +
+        "</Window>" +
+        "<Window name='Error' class='#32770' hwnd='500'>" +
+        "  <Text name='File not found.'/><Button name='OK'/><Pane><Text name='Try again?'/></Pane>" +
+        "</Window>";
+
+    [Fact]
+    public void DialogAndStatusBarAreRead()
+    {
+        Desk.Load(Windows);
+        ImyElement el = new Element();
+        Assert.Equal("Error\nFile not found.\nTry again?", el.GetDialog(500));
+        Assert.Equal("Ready Line 1 Col 5", el.StatusBarFromHwnd(600));
+        string text = "";
+        int hwnd = 0;
+        Assert.Equal(1, el.AlertInfo(ref text, ref hwnd));
+        Assert.Equal("Error\nFile not found.\nTry again?", text);
+        Assert.Equal(500, hwnd);
+    }
+
+    [Fact]
+    public void DialogTakesAtMostItemMaxTexts()
+    {
+        Desk.Load(Windows);
+        Assert.Equal("Error\nFile not found.", new Element().GetWindowAsDialog(500, 1));
+    }
+
+    [Fact]
+    public void WindowTextListsNameAndValueFilteredByControlType()
+    {
+        Desk.Load(Windows);
+        ImyElement el = new Element();
+        Assert.Equal("Body draft\nReady\nLine 1\nCol 5", el.GetWindowText(600, 0));
+        Assert.Equal("Line 1\nCol 5", el.GetWindowText(600, 50020));
+    }
+
+    [Fact]
+    public void UnknownWindowAndNoDialogAnswerNothing()
+    {
+        Desk.Load("<Window name='Editor' hwnd='600'/>");
+        ImyElement el = new Element();
+        Assert.Equal("", el.GetDialog(999));
+        Assert.Equal("", el.StatusBarFromHwnd(600));
+        string text = "";
+        int hwnd = 0;
+        Assert.Equal(0, el.AlertInfo(ref text, ref hwnd));
+    }
+}
