@@ -137,7 +137,8 @@ namespace AppExplorer
             if (Table < 0) return -1;
 
             int Col = Children(Row, AccessibleRole.Cell, AccessibleRole.Row).IndexOf(Cell);
-            int RowNum = Children(Table, AccessibleRole.Row, AccessibleRole.Table).IndexOf(Row);
+            var Rows = Children(Table, AccessibleRole.Row, AccessibleRole.Table);
+            int RowNum = Rows.IndexOf(Row);
 
             switch (KeyCode)
             {
@@ -148,7 +149,6 @@ namespace AppExplorer
                 default: return -1;
             }
 
-            var Rows = Children(Table, AccessibleRole.Row, AccessibleRole.Table);
             if (RowNum < 0 || RowNum >= Rows.Count) return -1;
             var Cells = Children(Rows[RowNum], AccessibleRole.Cell, AccessibleRole.Row);
             if (Col < 0 || Col >= Cells.Count) return -1;
