@@ -7,19 +7,17 @@ using AppExplorer;
 using ManagedWinapi.Accessibility;
 using Xunit;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 /// <summary>
-/// Reading a page needs AccessibleChildren, which aborts Mono, so each test lays the page's list
-/// out as ParseClientAreaElement and CleanElementList would, over a stand-in desktop, and drives
-/// it through Explorer as the screen reader does.
+/// Reading a page lists only the pane here (oleacc's AccessibleChildren is Windows-only), so each
+/// test lays the page's list out as ParseClientAreaElement and CleanElementList would, over a
+/// stand-in desktop, and drives it through Explorer as the screen reader does.
 /// </summary>
 public class ExplorerTests
 {
     const string Desktop =
         "<Desktop><Window name='Prohlížeč' hwnd='10' rect='0,0,800,600'>" +
         "<Pane name='Stránka' class='Internet Explorer_Server' hwnd='11' rect='0,20,800,580'>" +
-        "<Hyperlink name='Domů' rect='10,30,60,20'/><Button name='Odeslat' rect='10,60,80,24'/>" +
+        "<Hyperlink name='Domů' rect='10,30,60,20'/><Button name='Odeslat' help='Odešle formulář' rect='10,60,80,24'/>" +
         "<Text name='Nadpis' rect='10,90,300,20'/></Pane></Window></Desktop>";
 
     readonly ImyExplorer ex;
@@ -74,14 +72,19 @@ public class ExplorerTests
 
         Read(2);
         Assert.Equal(("první část", 1, 1), (info, index, sub));
+        Read(-1);                                     // only the suppressed client before it
+        Read(0);
+        Assert.Equal(("první část", 1), (info, index));
         Read(1);
         Assert.Equal(("Domů", 3, 0, (int)AccessibleRole.Link), (info, index, sub, role));
         Assert.Equal(0, action);                       // the link took the focus
         Assert.Same(StandInDesktop.Find("Domů"), AutomationElement.FocusedElement);
         Read(-2);
-        Assert.Equal(("Nadpis", 5), (info, index));
+        Assert.Equal(("Nadpis", 5, 1), (info, index, action));
         Read(-1);
         Assert.Equal(("Odeslat", 4), (info, index));
+        Assert.Equal("Odešle formulář", ex.CachedDetails(1));
+        Assert.Equal(((int)AccessibleStates.Focusable).ToString(), ex.CachedDetails(3));
         Read(0);
         Assert.Equal(("Odeslat", 4), (info, index));
         Read(1);
@@ -91,6 +94,30 @@ public class ExplorerTests
         Assert.Equal("Nadpis", ex.CachedDetails(0));
         Assert.Equal(((int)AccessibleRole.StaticText).ToString(), ex.CachedDetails(2));
         Assert.Equal("5", ex.CachedDetails(4));
+
+        ClsExplore.ElementList.Clear();
+        ClsExplore.ElementStatus.Clear();
+        Page("Client:Stránka:1", "StaticText::2");
+        Assert.Equal(1, ex.DocFindFirstVisible());    // nothing readable: the cursor stays on the last entry
+    }
+
+    [Fact]
+    public void ReadingAPageListsThePaneThatHoldsTheFocus()
+    {
+        Page("Client:Stránka:1", "StaticText:první část:2", "Link:Domů:2", "StaticText:Nadpis:2");
+        Read(-2);
+        StandInDesktop.Find("Prohlížeč").SetFocus();
+        Assert.Equal(0, ex.GetDocument(10, ref info));
+        Assert.Equal("načteno 4", ex.GetInfo());      // no page there: the list stays
+
+        StandInDesktop.Find("Domů").SetFocus();
+        ex.GetDocument(10, ref info);
+        Assert.Equal("načteno 1", ex.GetInfo());
+        int r = 0, state = 0, depth = 0;
+        ex.GetDocumentElement(0, ref info, ref r, ref state, ref depth);
+        Assert.Equal("Stránka", info);
+        Read(1);                                      // the entry last read lies past the new list
+        Assert.Equal(3, index);
     }
 
     [Fact]
@@ -111,8 +138,11 @@ public class ExplorerTests
 
         Assert.Equal(0, ex.FindElementText("KONT", false, true, ref info));
         Assert.Equal(("Kontakt", 4), (info, ClsExplore.GetElIndex()));
-        Assert.Equal(-1, ex.FindElementText("KONT", true, true, ref info));
+        ex.SetHook(true, 4096);
+        Assert.Contains("PlaySound", Desk.Stdout(() => ex.FindElementText("KONT", true, true, ref info)));
         Assert.Equal(4, ClsExplore.GetElIndex());
+        ex.SetHook(false, 4096);                       // the not-found sound goes only with the hook on
+        Assert.DoesNotContain("PlaySound", Desk.Stdout(() => ex.FindElementText("KONT", true, true, ref info)));
         Assert.Equal(0, ex.FindElementText("dom", false, false, ref info));
         Assert.Equal(("Domů", 1), (info, ClsExplore.GetElIndex()));
         Assert.Equal(-1, ex.FindElementText("Kontakt", false, false, ref info));

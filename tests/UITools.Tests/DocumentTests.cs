@@ -30,6 +30,9 @@ public class DocumentTests
         Assert.Equal("check box", roleText);
         Assert.Equal(1, el.ElementDepth(3));
         Assert.Equal(2, el.GetDocumentFocusedElement());
+
+        Assert.ThrowsAny<System.SystemException>(() => el.GetDocument(0, 1, 700, ref info));   // the MSAA walk is Windows-only
+        Assert.Equal(-1, el.GetDocumentElement(0, ref info, ref role, ref state, ref depth));
     }
 
     [Fact]

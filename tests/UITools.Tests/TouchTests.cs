@@ -67,6 +67,8 @@ public class TouchTests
         ImyElement el = new Element();
         el.TouchElementByHwnd(100);
         Assert.Equal(-1, el.Scroll(6));
+        el.SetElementByPoint(1000, 1000);             // the desktop, in no window
+        Assert.Equal(-1, el.Scroll(6));
     }
 
     [Fact]

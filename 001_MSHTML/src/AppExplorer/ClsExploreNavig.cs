@@ -22,6 +22,20 @@ namespace AppExplorer
         }
 
         /// <summary>
+        /// The description and state of entry i, the entry last read, for Explorer.CachedDetails.
+        /// </summary>
+        private static void SetActiveDetails(int i)
+        {
+            ActiveElement.State = ElementList[i].State;
+            ActiveElement.Description = "";
+            try
+            {
+                ActiveElement.Description = ElementList[i].Acc.Description;
+            }
+            catch { }
+        }
+
+        /// <summary>
         /// Moves the cursor to the focused entry, when there is one, and returns the cursor.
         /// </summary>
         public static int SetBrowsingIndex()

@@ -282,6 +282,7 @@ namespace AppExplorer
                         ActiveElement.Title = Value;
                         ActiveElement.Index = i;
                         ActiveElement.Role = ElementList[i].Role;
+                        SetActiveDetails(i);
                         if (bFiredFocus == false)
                         {
                            FiredFocus = 1;  
@@ -290,7 +291,7 @@ namespace AppExplorer
                         break ;
                     }
                 }
-                ElIndex = i;
+                ElIndex = Math.Max(i, 0);
 
             }
 
@@ -325,6 +326,7 @@ namespace AppExplorer
                         ActiveElement.Title = Value;
                         ActiveElement.Index = i;
                         ActiveElement.Role = ElementList[i].Role;
+                        SetActiveDetails(i);
                         if (bFiredFocus == false)
                         {
                             FiredFocus = 1;  
@@ -332,7 +334,7 @@ namespace AppExplorer
                         break ;
                     }
                 }
-                ElIndex = i;
+                ElIndex = Math.Min(i, len - 1);
 
 
             }

@@ -5,8 +5,8 @@ namespace AppExplorer
 {
     /// <summary>
     /// How AppExplorer reaches the screen reader: speech through the pread.app server (ClsPread.Init
-    /// must have run), sounds through a message to its window ClsSharedEvents.hwndApp. Where either
-    /// is missing, the call does nothing more.
+    /// must have run), sounds through a message to its window ClsSharedEvents.hwndApp while the hook
+    /// is on (ClsSharedEvents.App_Hook). Where either is missing, the call does nothing more.
     /// </summary>
     public static class ClsWM
     {
@@ -32,7 +32,7 @@ namespace AppExplorer
         /// </summary>
         public static void PlaySound(int a, int b)
         {
-            if (ClsSharedEvents.hwndApp == 0) return;
+            if (ClsSharedEvents.hwndApp == 0 || !ClsSharedEvents.App_Hook) return;
 
             try
             {

@@ -71,7 +71,8 @@ namespace AppExplorer
 
         /// <summary>
         /// The reading cursor: 1 next, -1 previous, 2 first, -2 last, 0 the current entry again.
-        /// retAction is what the move returned; -1 for a page not read yet.
+        /// retAction is what the move returned (first and last are GetNext and GetPrev from the
+        /// list's ends); -1 for a page not read yet.
         /// </summary>
         public int GetElement(int iSelect, ref string Info, ref int retRole, ref int retAction, ref int retElementIndex, ref int retElementSubIndex)
         {
@@ -81,8 +82,8 @@ namespace AppExplorer
             {
                 case 1: retAction = ClsExplore.GetNext(); break;
                 case -1: retAction = ClsExplore.GetPrev(); break;
-                case 2: retAction = ClsExplore.GetTop(); break;
-                case -2: retAction = ClsExplore.GetBottom(); break;
+                case 2: ClsExplore.SetElIndex(-1); retAction = ClsExplore.GetNext(); break;
+                case -2: ClsExplore.SetElIndex(ClsExplore.GetDocLength()); retAction = ClsExplore.GetPrev(); break;
                 default: retAction = ClsExplore.GetCurrent(); break;
             }
 
@@ -93,7 +94,7 @@ namespace AppExplorer
             // Entries that share one accessible object (the chunks of a long name, the simple
             // children read through their parent) follow each other.
             int i = retElementIndex;
-            while (i > 0 && ClsExplore.ElementList[i - 1].Acc == ClsExplore.ElementList[retElementIndex].Acc) i--;
+            while (i > 0 && i < ClsExplore.GetDocLength() && ClsExplore.ElementList[i - 1].Acc == ClsExplore.ElementList[retElementIndex].Acc) i--;
             retElementSubIndex = retElementIndex - i;
 
             return retAction;

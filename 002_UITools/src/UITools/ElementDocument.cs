@@ -26,6 +26,7 @@ namespace UITools
             DocMethod = RefMethod;
             UiDoc.Clear();
             UiDepth.Clear();
+            DocCount = 0;
             if (RefMethod == 0) { DocCount = TouchElement.AccWalk(hwnd); }
             else
             {

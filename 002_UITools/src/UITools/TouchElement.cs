@@ -418,6 +418,7 @@ namespace UITools
                         break;
                     }
                 }
+                if (WindowEl == null) { break; }   // past the desktop: no window
                 Cap++;
                 if (Cap > 50) { break; }
                 WindowEl = TreeWalker.ControlViewWalker.GetParent(WindowEl);
@@ -840,14 +841,14 @@ namespace UITools
                         {
                             OutputDebugString(" + Button " + AccList[i].Description);
                             string BVal = AccList[i].Value;
-                            if (BVal.Length > 0) { OutputDebugString(" + Button.Value " + BVal); }
+                            if (!string.IsNullOrEmpty(BVal)) { OutputDebugString(" + Button.Value " + BVal); }
                         }
 
                         if (RoleI == 40)   //  Grafic
                         {
                             OutputDebugString(" + graph " + AccList[i].Description);
                             string BVal = AccList[i].Value;
-                            if (BVal.Length > 0) { OutputDebugString(" + graph.Value " + BVal);}
+                            if (!string.IsNullOrEmpty(BVal)) { OutputDebugString(" + graph.Value " + BVal);}
                         }
 
 
