@@ -87,6 +87,6 @@ namespace ManagedWinapi.Accessibility
             return e == null ? null : new SystemAccessibleObject(e, 0);
         }
 
-        public static SystemAccessibleObject FromPoint(int x, int y) => new SystemAccessibleObject(StandInDesktop.FromPoint(x, y), 0);
+        public static SystemAccessibleObject FromPoint(int x, int y) => new SystemAccessibleObject(AutomationElement.FromPoint(new System.Windows.Point(x, y)), 0);
     }
 }

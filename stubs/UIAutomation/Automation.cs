@@ -30,14 +30,7 @@ namespace System.Windows.Automation
 
     public sealed class AutomationFocusChangedEventArgs : AutomationEventArgs
     {
-        public AutomationFocusChangedEventArgs(int idObject, int idChild) : base(Automation.FocusChangedEvent)
-        {
-            ObjectId = idObject;
-            ChildId = idChild;
-        }
-
-        public int ObjectId { get; }
-        public int ChildId { get; }
+        public AutomationFocusChangedEventArgs(int idObject, int idChild) : base(Automation.FocusChangedEvent) { }
     }
 
     public sealed class AutomationPropertyChangedEventArgs : AutomationEventArgs
@@ -45,23 +38,18 @@ namespace System.Windows.Automation
         public AutomationPropertyChangedEventArgs(AutomationProperty property, object oldValue, object newValue) : base(Automation.PropertyChangedEvent)
         {
             Property = property;
-            OldValue = oldValue;
             NewValue = newValue;
         }
 
         public AutomationProperty Property { get; }
-        public object OldValue { get; }
         public object NewValue { get; }
     }
 
     public sealed class StructureChangedEventArgs : AutomationEventArgs
     {
-        readonly int[] runtimeId;
-
         public StructureChangedEventArgs(StructureChangeType structureChangeType, int[] runtimeId) : base(Automation.StructureChangedEvent)
         {
             StructureChangeType = structureChangeType;
-            this.runtimeId = runtimeId;
         }
 
         public StructureChangeType StructureChangeType { get; }
@@ -86,10 +74,6 @@ namespace System.Windows.Automation
 
         static void Add(AutomationEvent ev, AutomationElement element, TreeScope scope, Delegate handler, AutomationProperty[] properties = null)
         {
-            if (handler == null || (element == null && ev != FocusChangedEvent))
-            {
-                throw new ArgumentNullException(handler == null ? "eventHandler" : "element");
-            }
             registrations.Add(new Registration { Event = ev, Element = element, Scope = scope, Handler = handler, Properties = properties });
         }
 

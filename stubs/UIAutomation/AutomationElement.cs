@@ -9,14 +9,9 @@ namespace System.Windows.Automation
 {
     public sealed class AutomationElement : IAccessible
     {
-        public static readonly AutomationProperty BoundingRectangleProperty = new AutomationProperty(30001, "AutomationElementIdentifiers.BoundingRectangleProperty");
         public static readonly AutomationProperty ControlTypeProperty = new AutomationProperty(30003, "AutomationElementIdentifiers.ControlTypeProperty");
         public static readonly AutomationProperty NameProperty = new AutomationProperty(30005, "AutomationElementIdentifiers.NameProperty");
-        public static readonly AutomationProperty AutomationIdProperty = new AutomationProperty(30011, "AutomationElementIdentifiers.AutomationIdProperty");
         public static readonly AutomationProperty ClassNameProperty = new AutomationProperty(30012, "AutomationElementIdentifiers.ClassNameProperty");
-        public static readonly AutomationProperty HelpTextProperty = new AutomationProperty(30013, "AutomationElementIdentifiers.HelpTextProperty");
-        public static readonly AutomationProperty NativeWindowHandleProperty = new AutomationProperty(30020, "AutomationElementIdentifiers.NativeWindowHandleProperty");
-        public static readonly AutomationProperty IsInvokePatternAvailableProperty = new AutomationProperty(30031, "AutomationElementIdentifiers.IsInvokePatternAvailableProperty");
         public static readonly AutomationProperty IsRangeValuePatternAvailableProperty = new AutomationProperty(30033, "AutomationElementIdentifiers.IsRangeValuePatternAvailableProperty");
         public static readonly AutomationProperty IsSelectionItemPatternAvailableProperty = new AutomationProperty(30036, "AutomationElementIdentifiers.IsSelectionItemPatternAvailableProperty");
         public static readonly AutomationProperty IsTogglePatternAvailableProperty = new AutomationProperty(30041, "AutomationElementIdentifiers.IsTogglePatternAvailableProperty");
@@ -75,16 +70,11 @@ namespace System.Windows.Automation
             public int NativeWindowHandle => e.hwnd;
             public string LocalizedControlType => e.type.LocalizedControlType;
             public string HelpText => e.helpText;
-            public bool HasKeyboardFocus => StandInDesktop.Focused == e;
         }
 
-        // Raw view, tree order; Parent and Ancestors are refused as by UI Automation.
+        // Raw view, tree order.
         public AutomationElementCollection FindAll(TreeScope scope, Condition condition)
         {
-            if ((scope & (TreeScope.Parent | TreeScope.Ancestors)) != 0)
-            {
-                throw new ArgumentException("FindAll takes only Element, Children and Descendants.", nameof(scope));
-            }
             List<AutomationElement> found = new List<AutomationElement>();
             if ((scope & TreeScope.Element) != 0 && condition.Matches(this))
             {
@@ -102,17 +92,10 @@ namespace System.Windows.Automation
             if (property == NameProperty) return name;
             if (property == ClassNameProperty) return className;
             if (property == ControlTypeProperty) return type;
-            if (property == AutomationIdProperty) return automationId;
-            if (property == NativeWindowHandleProperty) return hwnd;
-            if (property == BoundingRectangleProperty) return rect;
-            if (property == HelpTextProperty) return helpText;
             if (property == IsValuePatternAvailableProperty) return Supports(ValuePattern.Pattern);
             if (property == IsTogglePatternAvailableProperty) return Supports(TogglePattern.Pattern);
             if (property == IsSelectionItemPatternAvailableProperty) return Supports(SelectionItemPattern.Pattern);
             if (property == IsRangeValuePatternAvailableProperty) return Supports(RangeValuePattern.Pattern);
-            if (property == IsInvokePatternAvailableProperty) return Supports(InvokePattern.Pattern);
-            if (property == ValuePattern.ValueProperty) return value;
-            if (property == TogglePattern.ToggleStateProperty) return toggle;
             throw new ArgumentException("The stand-in does not know the property " + property?.ProgrammaticName + ".", nameof(property));
         }
 
@@ -123,7 +106,7 @@ namespace System.Windows.Automation
             : p == RangeValuePattern.Pattern ? range != null
             : p == TextPattern.Pattern ? caret != null
             : p == ExpandCollapsePattern.Pattern ? expanded != null
-            : p == InvokePattern.Pattern && (type == ControlType.Button || type == ControlType.MenuItem || type == ControlType.Hyperlink || type == ControlType.SplitButton);
+            : p == InvokePattern.Pattern && (type == ControlType.Button || type == ControlType.MenuItem || type == ControlType.Hyperlink);
 
         public object GetCurrentPattern(AutomationPattern pattern) =>
             TryGetCurrentPattern(pattern, out object p) ? p : throw new InvalidOperationException("The element does not support " + pattern.ProgrammaticName + ".");
@@ -161,7 +144,7 @@ namespace System.Windows.Automation
         static readonly ControlType[] notFocusable =
         {
             ControlType.Pane, ControlType.Window, ControlType.Text, ControlType.Group,
-            ControlType.StatusBar, ControlType.ToolTip, ControlType.Image,
+            ControlType.StatusBar,
         };
 
         string DefaultAction() =>
@@ -171,13 +154,13 @@ namespace System.Windows.Automation
         int IAccessible.accChildCount => children.Count;
         object IAccessible.get_accChild(object childID) => Target(childID);
         string IAccessible.get_accName(object childID) => Target(childID).name;
-        void IAccessible.set_accName(object childID, string newName) => Target(childID).name = newName ?? "";
+        void IAccessible.set_accName(object childID, string newName) => throw new NotImplementedException();
         string IAccessible.get_accDescription(object childID) => Target(childID).helpText;
-        string IAccessible.get_accHelp(object childID) => Target(childID).helpText;
-        string IAccessible.get_accKeyboardShortcut(object childID) => "";
+        string IAccessible.get_accHelp(object childID) => throw new NotImplementedException();
+        string IAccessible.get_accKeyboardShortcut(object childID) => throw new NotImplementedException();
         object IAccessible.get_accRole(object childID) => Target(childID).type.MsaaRole;
-        string IAccessible.get_accDefaultAction(object childID) => Target(childID).DefaultAction();
-        void IAccessible.set_accValue(object childID, string newValue) => StandInDesktop.SetValue(Target(childID), newValue);
+        string IAccessible.get_accDefaultAction(object childID) => throw new NotImplementedException();
+        void IAccessible.set_accValue(object childID, string newValue) => throw new NotImplementedException();
 
         string IAccessible.get_accValue(object childID)
         {
@@ -185,12 +168,7 @@ namespace System.Windows.Automation
             return e.value ?? e.range?[2].ToString(CultureInfo.InvariantCulture);
         }
 
-        int IAccessible.get_accHelpTopic(out string pszHelpFile, object childID)
-        {
-            Target(childID);
-            pszHelpFile = null;
-            return -1;
-        }
+        int IAccessible.get_accHelpTopic(out string pszHelpFile, object childID) => throw new NotImplementedException();
 
         object IAccessible.get_accState(object childID)
         {
@@ -215,26 +193,9 @@ namespace System.Windows.Automation
             pcyHeight = empty ? 0 : (int)r.Height;
         }
 
-        object IAccessible.accHitTest(int xLeft, int yTop)
-        {
-            if (!StandInDesktop.Holds(rect, xLeft, yTop))
-            {
-                return null;
-            }
-            AutomationElement hit = StandInDesktop.Hit(this, xLeft, yTop);
-            return hit == this ? (object)0 : hit;
-        }
-
-        object IAccessible.accFocus
-        {
-            get
-            {
-                AutomationElement f = StandInDesktop.Focused;
-                return f != null && (f == this || StandInDesktop.Subtree(this).Contains(f)) ? f : null;
-            }
-        }
-
-        object IAccessible.accSelection => children.FirstOrDefault(c => c.selected == true);
+        object IAccessible.accHitTest(int xLeft, int yTop) => throw new NotImplementedException();
+        object IAccessible.accFocus => throw new NotImplementedException();
+        object IAccessible.accSelection => throw new NotImplementedException();
 
         void IAccessible.accDoDefaultAction(object childID)
         {
@@ -248,28 +209,14 @@ namespace System.Windows.Automation
             }
         }
 
-        // Flag 1 takes the focus, flag 2 the selection.
+        // Flag 1 takes the focus.
         void IAccessible.accSelect(int flagsSelect, object childID)
         {
             AutomationElement e = Target(childID);
             if ((flagsSelect & 1) != 0) StandInDesktop.SetFocus(e);
-            if ((flagsSelect & 2) != 0) StandInDesktop.Select(e);
         }
 
-        // 5 next, 6 previous sibling, 7 first, 8 last child; the spatial directions find nothing.
-        object IAccessible.accNavigate(int navDir, object childID)
-        {
-            AutomationElement e = Target(childID);
-            int i = e.parent?.children.IndexOf(e) ?? -1;
-            switch (navDir)
-            {
-                case 5: return i >= 0 && i + 1 < e.parent.children.Count ? e.parent.children[i + 1] : null;
-                case 6: return i > 0 ? e.parent.children[i - 1] : null;
-                case 7: return e.children.FirstOrDefault();
-                case 8: return e.children.LastOrDefault();
-                default: return null;
-            }
-        }
+        object IAccessible.accNavigate(int navDir, object childID) => throw new NotImplementedException();
     }
 
     public class AutomationElementCollection : IEnumerable
@@ -288,7 +235,6 @@ namespace System.Windows.Automation
 
     public class ElementNotAvailableException : InvalidOperationException
     {
-        public ElementNotAvailableException() : base("The element is not available.") { }
         public ElementNotAvailableException(string message) : base(message) { }
     }
 }

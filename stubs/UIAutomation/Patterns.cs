@@ -22,8 +22,6 @@ namespace System.Windows.Automation
 
         public ValuePatternInformation Current => new ValuePatternInformation(element);
 
-        public void SetValue(string value) => StandInDesktop.SetValue(element, value);
-
         public struct ValuePatternInformation
         {
             readonly AutomationElement e;
@@ -34,7 +32,6 @@ namespace System.Windows.Automation
             }
 
             public string Value => e.value;
-            public bool IsReadOnly => false;    // every value on the stand-in desktop can be set
         }
     }
 
@@ -99,7 +96,6 @@ namespace System.Windows.Automation
     public class InvokePattern
     {
         public static readonly AutomationPattern Pattern = new AutomationPattern(10000, "InvokePatternIdentifiers.Pattern");
-        public static readonly AutomationEvent InvokedEvent = new AutomationEvent(20009, "InvokePatternIdentifiers.InvokedEvent");
 
         readonly AutomationElement element;
 
@@ -133,10 +129,8 @@ namespace System.Windows.Automation
                 this.e = e;
             }
 
-            public double Minimum => e.range[0];
             public double Maximum => e.range[1];
             public double Value => e.range[2];
-            public double LargeChange => e.range[3];
         }
     }
 

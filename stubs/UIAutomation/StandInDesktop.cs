@@ -21,10 +21,6 @@ namespace System.Windows.Automation
         public static void LoadXml(string xml)
         {
             XElement x = XDocument.Parse(xml).Root;
-            if (x.Name.LocalName != "Desktop")
-            {
-                throw new FormatException("The stand-in desktop's XML must have <Desktop> as its root, not <" + x.Name + ">.");
-            }
             AutomationElement newFocus = null;
             Fill(root, x, ref newFocus);
             root.type = ControlType.Pane;
@@ -44,17 +40,16 @@ namespace System.Windows.Automation
             e.automationId = (string)x.Attribute("id") ?? "";
             e.helpText = (string)x.Attribute("help") ?? "";
             e.hwnd = (int?)x.Attribute("hwnd") ?? 0;
-            double[] r = Numbers(x, "rect", 4);
+            double[] r = Numbers(x, "rect");
             e.rect = r == null ? Rect.Empty : new Rect(r[0], r[1], r[2], r[3]);
             e.value = (string)x.Attribute("value");
             string t = (string)x.Attribute("toggle");
             e.toggle = t == null ? (ToggleState?)null
                 : t == "on" ? ToggleState.On
                 : t == "off" ? ToggleState.Off
-                : t == "indeterminate" ? ToggleState.Indeterminate
-                : throw new FormatException("toggle=\"" + t + "\" is not on, off or indeterminate.");
+                : ToggleState.Indeterminate;
             e.selected = (bool?)x.Attribute("selected");
-            e.range = Numbers(x, "range", 4);
+            e.range = Numbers(x, "range");
             e.page = (int?)x.Attribute("page") ?? 0;
             e.caret = (int?)x.Attribute("caret");
             e.font = ((string)x.Attribute("font"))?.Split(',');
@@ -63,10 +58,6 @@ namespace System.Windows.Automation
             e.inContent = (bool?)x.Attribute("content") ?? true;
             if ((bool?)x.Attribute("focused") == true)
             {
-                if (focus != null)
-                {
-                    throw new FormatException("More than one element is marked focused.");
-                }
                 focus = e;
             }
             e.children.Clear();
@@ -78,7 +69,7 @@ namespace System.Windows.Automation
             }
         }
 
-        static double[] Numbers(XElement x, string attribute, int count)
+        static double[] Numbers(XElement x, string attribute)
         {
             string s = (string)x.Attribute(attribute);
             if (s == null)
@@ -86,10 +77,6 @@ namespace System.Windows.Automation
                 return null;
             }
             double[] n = s.Split(',').Select(p => double.Parse(p.Trim(), CultureInfo.InvariantCulture)).ToArray();
-            if (n.Length != count)
-            {
-                throw new FormatException(attribute + "=\"" + s + "\" needs " + count + " numbers.");
-            }
             return n;
         }
 
@@ -108,8 +95,6 @@ namespace System.Windows.Automation
         public static AutomationElement Find(string name) => Subtree(root).FirstOrDefault(e => e.name == name);
 
         public static AutomationElement FromHandle(int hwnd) => hwnd == 0 ? null : Subtree(root).FirstOrDefault(e => e.hwnd == hwnd);
-
-        public static AutomationElement FromPoint(int x, int y) => Hit(root, x, y) ?? root;
 
         // Left and top edges are inside, right and bottom outside; an empty rectangle holds nothing.
         internal static bool Holds(Rect r, double x, double y) =>
@@ -140,10 +125,6 @@ namespace System.Windows.Automation
 
         public static void Select(AutomationElement e)
         {
-            if (e.selected == null)
-            {
-                throw new InvalidOperationException("The element has no SelectionItem pattern.");
-            }
             foreach (AutomationElement s in e.parent?.children ?? new List<AutomationElement>())
             {
                 if (s.selected != null)
@@ -157,14 +138,6 @@ namespace System.Windows.Automation
 
         public static void SetValue(AutomationElement e, string value)
         {
-            if (value == null)
-            {
-                throw new ArgumentNullException(nameof(value));
-            }
-            if (e.value == null)
-            {
-                throw new InvalidOperationException("The element has no Value pattern.");
-            }
             string old = e.value;
             e.value = value;
             Automation.Raise(e, new AutomationPropertyChangedEventArgs(ValuePattern.ValueProperty, old, value));
@@ -175,10 +148,6 @@ namespace System.Windows.Automation
         // Off -> On -> Off; Indeterminate goes to On, as in UI Automation's cycle.
         internal static void Toggle(AutomationElement e)
         {
-            if (e.toggle == null)
-            {
-                throw new InvalidOperationException("The element has no Toggle pattern.");
-            }
             ToggleState old = e.toggle.Value;
             e.toggle = old == ToggleState.On ? ToggleState.Off : ToggleState.On;
             Automation.Raise(e, new AutomationPropertyChangedEventArgs(TogglePattern.ToggleStateProperty, old, e.toggle.Value));
@@ -187,10 +156,6 @@ namespace System.Windows.Automation
         // A page button moves the range value of its scroll bar by page * largechange, within [min, max].
         internal static void Invoke(AutomationElement e)
         {
-            if (!e.Supports(InvokePattern.Pattern))
-            {
-                throw new InvalidOperationException("The element has no Invoke pattern.");
-            }
             AutomationElement bar = e.parent;
             while (bar != null && bar.type != ControlType.ScrollBar)
             {
@@ -200,7 +165,6 @@ namespace System.Windows.Automation
             {
                 bar.range[2] = Math.Max(bar.range[0], Math.Min(bar.range[1], bar.range[2] + e.page * bar.range[3]));
             }
-            Automation.Raise(e, new AutomationEventArgs(InvokePattern.InvokedEvent));
         }
     }
 }

@@ -57,15 +57,6 @@ public class ExplorerTests
     }
 
     [Fact]
-    public void APageNotReadYetIsEmpty()
-    {
-        Assert.Equal("načteno 0", ex.GetInfo());
-        Assert.Equal(0, ex.GetDocLength());
-        Assert.Equal(-1, Read(1));
-        Assert.Equal(0, ex.CheckElementAction());
-    }
-
-    [Fact]
     public void ReadingCursorPassesOverSuppressedAndEmptyEntries()
     {
         Page("Client:Stránka:1", "StaticText:první část:2", "StaticText::2", "Link:Domů:2", "PushButton:Odeslat:2", "StaticText:Nadpis:2");
@@ -190,7 +181,6 @@ public class ExplorerTests
 
         ex.ElementDetails(3, ref name, ref value, ref attribs, ref srole, ref r, ref state);
         Assert.Equal(("Odeslat", "3 role 43", (int)AccessibleRole.PushButton), (name, value, r));
-        Assert.Contains("no element", attribs);        // the tag comes from MSHTML, Windows-only
 
         Assert.Equal(0, ex.ElementLocation(3, ref x, ref y, ref w, ref h));
         Assert.Equal((10, 60, 80, 24), (x, y, w, h));

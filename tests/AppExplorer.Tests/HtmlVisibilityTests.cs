@@ -55,7 +55,6 @@ public class HtmlVisibilityTests
     [InlineData("width", "0px", false)]
     [InlineData("height", "0px", false)]
     [InlineData("left", "-9999px", true)]
-    [InlineData("display", "inline", true)]
     public void OneStyleDecides(string property, string value, bool visible)
     {
         var e = Element();

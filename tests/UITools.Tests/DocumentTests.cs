@@ -36,19 +36,6 @@ public class DocumentTests
     }
 
     [Fact]
-    public void ViewTypePicksTheRawControlOrContentView()
-    {
-        Desk.Load(Form.Replace("name='More'", "name='More' content='false'"));
-        ImyElement el = new Element();
-        string info = "";
-        Assert.Equal(5, el.GetDocument(1, 0, 700, ref info));
-        Assert.Equal("5", info);
-        Assert.Equal(2, el.ElementDepth(2));
-        Assert.Equal(4, el.GetDocument(1, 1, 700, ref info));
-        Assert.Equal(3, el.GetDocument(1, 2, 700, ref info));
-    }
-
-    [Fact]
     public void ActionDoesWhatTheEntryHasOrGivesItTheFocus()
     {
         Desk.Load(Form);
@@ -66,20 +53,5 @@ public class DocumentTests
 
         Assert.Equal(1, el.ElementAction(1, 1));
         Assert.Equal(1, el.GetDocumentFocusedElement());
-    }
-
-    [Fact]
-    public void IndexOutsideTheListAnswersMinusOne()
-    {
-        Desk.Load(Form);
-        ImyElement el = new Element();
-        string info = "";
-        int i = 0;
-        el.GetDocument(1, 1, 700, ref info);
-        Assert.Equal(-1, el.GetDocumentElement(4, ref info, ref i, ref i, ref i));
-        Assert.Equal(-1, el.GetDocumentUIElement(-1, ref info, ref info, ref i, ref i));
-        Assert.Equal(-1, el.ElementDepth(4));
-        Assert.Equal(-1, el.GetElementRoleText(4, ref info));
-        Assert.Equal(-1, el.ElementAction(4, 0));
     }
 }

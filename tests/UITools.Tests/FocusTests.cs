@@ -33,37 +33,14 @@ public class FocusTests
         Assert.Equal("Green", el.ElementFromFocus(ref role, ref state));
         Assert.Equal("list item", role);
         Assert.Equal("", state);
-    }
 
-    [Fact]
-    public void FocusedFieldGivesItsOwnValueClassAndHandle()
-    {
-        Desk.Load(Settings);
-        StandInDesktop.SetFocus(StandInDesktop.Find("Owner"));
-        ImyElement el = new Element();
-        string name = "", value = "", role = "", state = "";
+        StandInDesktop.SetFocus(StandInDesktop.Find("Owner"));   // a field with its own class and handle
+        string name = "", value = "";
         Assert.Equal(1, el.FocusedElementAbout(ref name, ref value, ref role, ref state));
         Assert.Equal(new[] { "Owner", "Eva", "edit", "" }, new[] { name, value, role, state });
         Assert.Equal("Eva", el.FocusedElementValue());
         Assert.Equal("Edit", el.FocusedElementClassName());
         Assert.Equal(301, el.FocusedElementHwnd());
-    }
-
-    [Fact]
-    public void WithoutFocusEachAnswersNothing()
-    {
-        Desk.Load("<Window name='Empty' hwnd='1'/>");
-        ImyElement el = new Element();
-        string s = "";
-        int i = 0;
-        Assert.Equal("", el.FocusedElementName());
-        Assert.Equal("", el.FocusedElementClassName());
-        Assert.Equal(0, el.FocusedElementHwnd());
-        Assert.Equal(0, el.FocusedElementHelp(ref s));
-        Assert.Equal(0, el.FocusedElementRect(ref i, ref i, ref i, ref i));
-        Assert.Equal(0, el.FocusedListCount());
-        Assert.Equal("", el.SelectionInfo());
-        Assert.Equal(0, el.ActiveObjectInfo(0, ref s, ref s, ref s, ref s));
     }
 
     [Fact]

@@ -40,4 +40,35 @@ public class HookTests
         Assert.Contains("FOCUS EVENT", back);
         Assert.DoesNotContain("FOCUS EVENT", removed);
     }
+
+    [Fact]
+    public void SelectionPropertyTextAndMenuHooksHearTheirEventsUntilRemoved()
+    {
+        Desk.Load("<Window name='Files' hwnd='810'><List><ListItem name='a.txt' selected='true'/><ListItem name='b.txt' selected='false'/></List>" +
+            "<Edit name='Path' value='C:'/><Menu name='File'/></Window>");
+        ImyElement el = new Element();
+        el.SelectionHook(810);
+        el.PropertyHook(810);
+        el.PropertyTextChangeHook(4242, 0x8002);
+        el.MenuOpenedHook(4242, 0x8003);
+        string on = Desk.Stdout(Act);
+        el.SelectionHook(0);
+        el.PropertyHook(0);
+        el.PropertyTextChangeHook(0, 0);
+        el.MenuOpenedHook(0, 0);
+        string off = Desk.Stdout(Act);
+
+        Assert.Contains("Sel.Name:b.txt", on);
+        Assert.Contains("UI.Property Path: D:", on);
+        Assert.Contains("UI.TextChange D:", on);
+        Assert.Contains("UI.MenuOpened", on);
+        Assert.Equal("", off);
+    }
+
+    static void Act()
+    {
+        StandInDesktop.Select(StandInDesktop.Find("b.txt"));
+        StandInDesktop.SetValue(StandInDesktop.Find("Path"), "D:");
+        StandInDesktop.OpenMenu(StandInDesktop.Find("File"));
+    }
 }

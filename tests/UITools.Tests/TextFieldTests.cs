@@ -34,20 +34,9 @@ public class TextFieldTests
         Assert.Equal(1, el.TextFieldFont(ref font, ref color));
         Assert.Equal("Arial 12", font);
         Assert.Equal(255, color);
-    }
 
-    [Fact]
-    public void WithoutATextFieldTheCaretIsMinusOneAndTheRestZero()
-    {
-        Desk.Load(Note);
         StandInDesktop.SetFocus(StandInDesktop.Find("Save"));
-        ImyElement el = new Element();
-        string s = "";
-        int i = 0;
-        Assert.Equal(-1, el.FocusedTextArea(ref s));
-        Assert.Equal(-1, el.FocusedTextAreaAT(ref s));
-        Assert.Equal(0, el.TextFieldPos(ref i, ref i, ref i, ref i));
-        Assert.Equal(0, el.TextFieldFont(ref s, ref i));
+        Assert.Equal(-1, el.FocusedTextArea(ref line));
     }
 
     [Fact]

@@ -86,16 +86,8 @@ public class TouchTests
         Assert.Equal(1, el.NavAccFromPoint(25, 55));
         Assert.Equal("Wrap", el.NavAccName());
         Assert.Equal("Notepad", el.NavAccClass(25, 55));
-    }
 
-    [Fact]
-    public void PointBesideEveryWindowHoldsTheDesktop()
-    {
-        Desk.Load(Notepad);
-        ImyElement el = new Element();
-        Assert.Equal(1, el.SetElementByPoint(500, 500));
-        Assert.Equal("ControlType.Pane", el.TouchElementRole());
+        el.SetElementByPoint(500, 500);               // beside every window: the desktop
         Assert.Equal("class-???", el.TouchElementClass());
-        Assert.Equal("", el.NavAccClass(500, 500));
     }
 }

@@ -43,6 +43,29 @@ public class WindowTests
     }
 
     [Fact]
+    public void CoreWindowsListTheirNamesAndTheSearchResultsFollowTheKeys()
+    {
+        Desk.Load("<Window name='Start' hwnd='900'><Pane name='Core' class='Windows.UI.Core.CoreWindow'><Text name='Apps'/>" +
+            "<Pane class='SearchPane'><List><ListItem name='Mail' focused='true'/><ListItem name='Maps'/></List></Pane></Pane></Window>");
+        ImyElement el = new Element();
+        Assert.Equal("Apps\nMail\nMaps", el.GetUiCoreWindow(900));
+        Assert.Equal("Mail\nMaps", el.GetUiCoreSearchSourceWindow(900));
+        Assert.Equal("Maps", el.GetUiCoreSearchWindow(900, 40));
+        Assert.Equal("", el.GetUiCoreSearchWindow(900, 40));
+        Assert.Equal("Mail", el.GetUiCoreSearchWindow(900, 38));
+        Assert.Equal("", el.GetUiCoreSearchWindow(900, 13));
+        Assert.Equal("", el.GetUiCoreWindow(600));
+    }
+
+    [Fact]
+    public void IsProcessCountsTheRunningProcess()
+    {
+        ImyElement el = new Element();
+        Assert.True(el.IsProcess(System.Diagnostics.Process.GetCurrentProcess().ProcessName) > 0);
+        Assert.Equal(0, el.IsProcess("no-such-process-here"));
+    }
+
+    [Fact]
     public void UnknownWindowAndNoDialogAnswerNothing()
     {
         Desk.Load("<Window name='Editor' hwnd='600'/>");

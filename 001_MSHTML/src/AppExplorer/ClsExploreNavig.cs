@@ -151,7 +151,7 @@ namespace AppExplorer
             if (Table < 0) return -1;
 
             int Col = Children(Row, AccessibleRole.Cell, AccessibleRole.Row).IndexOf(Cell);
-            var Rows = Children(Table, AccessibleRole.Row, AccessibleRole.Table);
+            List<int> Rows = Children(Table, AccessibleRole.Row, AccessibleRole.Table);
             int RowNum = Rows.IndexOf(Row);
 
             switch (KeyCode)
@@ -164,7 +164,7 @@ namespace AppExplorer
             }
 
             if (RowNum < 0 || RowNum >= Rows.Count) return -1;
-            var Cells = Children(Rows[RowNum], AccessibleRole.Cell, AccessibleRole.Row);
+            List<int> Cells = Children(Rows[RowNum], AccessibleRole.Cell, AccessibleRole.Row);
             if (Col < 0 || Col >= Cells.Count) return -1;
 
             ElIndex = Cells[Col];
@@ -193,7 +193,7 @@ namespace AppExplorer
         /// </summary>
         private static List<int> Children(int index, AccessibleRole Role, AccessibleRole Owner)
         {
-            var ret = new List<int>();
+            List<int> ret = new List<int>();
             for (int i = index + 1; i < ElementList.Count && ElementList[i].Depth > ElementList[index].Depth; i++)
             {
                 if (ElementList[i].Role == (int)Role && Ancestor(i, Owner) == index) ret.Add(i);

@@ -114,7 +114,8 @@ namespace UITools
         {
             object vp;
             string val = "";
-            if (El.TryGetCurrentPattern(ValuePattern.Pattern, out vp)) { val = (vp as ValuePattern).Current.Value ?? ""; }
+            if (El.TryGetCurrentPattern(ValuePattern.Pattern, out vp)) { val = (vp as ValuePattern).Current.Value; }
+            if (val == null) { val = ""; }
             return (val);
         }
 
@@ -135,7 +136,10 @@ namespace UITools
         static string MarksOf(AutomationElement El)
         {
             int state = StateOf(El);
-            return (((state & 2) != 0 ? "_checked" : "") + ((state & 1) != 0 ? "_selected" : ""));
+            string marks = "";
+            if ((state & 2) != 0) { marks += "_checked"; }
+            if ((state & 1) != 0) { marks += "_selected"; }
+            return (marks);
         }
 
         // The class of the element or of its nearest ancestor that has one, as GetElementClass

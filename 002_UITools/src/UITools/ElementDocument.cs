@@ -30,7 +30,9 @@ namespace UITools
             if (RefMethod == 0) { DocCount = TouchElement.AccWalk(hwnd); }
             else
             {
-                TreeWalker walker = ViewType == 0 ? TreeWalker.RawViewWalker : ViewType == 1 ? TreeWalker.ControlViewWalker : TreeWalker.ContentViewWalker;
+                TreeWalker walker = TreeWalker.ContentViewWalker;
+                if (ViewType == 0) { walker = TreeWalker.RawViewWalker; }
+                else if (ViewType == 1) { walker = TreeWalker.ControlViewWalker; }
                 AutomationElement win = FromHwnd(hwnd);
                 if (win != null) { Walk(walker, win, 0); }
                 DocCount = UiDoc.Count;
@@ -71,7 +73,12 @@ namespace UITools
 
         string EntryText(int i)
         {
-            if (DocMethod == 0) { return (TouchElement.AccEntry(i).Name ?? ""); }
+            if (DocMethod == 0)
+            {
+                string name = TouchElement.AccEntry(i).Name;
+                if (name == null) { name = ""; }
+                return (name);
+            }
             return (TouchElement.GetElementText(UiDoc[i]));
         }
 

@@ -27,15 +27,20 @@ namespace UITools
         public string ElementFromEvent(int hwnd, uint dwObjectID, uint dwChildID)
         {
             SystemAccessibleObject sao = FromEvent(hwnd, dwObjectID, dwChildID);
-            return (sao != null ? sao.Name ?? "" : "");
+            string name = "";
+            if (sao != null) { name = sao.Name; }
+            if (name == null) { name = ""; }
+            return (name);
         }
 
         public int ActiveObjectFromEvent(int hwnd, uint dwObjectID, uint dwChildID, ref string Name, ref string Value, ref int Role, ref int State)
         {
             SystemAccessibleObject sao = FromEvent(hwnd, dwObjectID, dwChildID);
             if (sao == null) { return (0); }
-            Name = sao.Name ?? "";
-            Value = sao.Value ?? "";
+            Name = sao.Name;
+            if (Name == null) { Name = ""; }
+            Value = sao.Value;
+            if (Value == null) { Value = ""; }
             Role = sao.RoleIndex;
             State = sao.State;
             return (1);
@@ -54,7 +59,9 @@ namespace UITools
         {
             SystemAccessibleObject sao = FromEvent(hwnd, dwObjectID, dwChildID);
             if ((sao == null) || (sao.RoleIndex != 13)) { return (""); }   // ROLE_SYSTEM_TOOLTIP
-            return (sao.Name ?? "");
+            string name = sao.Name;
+            if (name == null) { name = ""; }
+            return (name);
         }
     }
 }
