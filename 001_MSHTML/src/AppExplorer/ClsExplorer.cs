@@ -240,8 +240,7 @@ namespace AppExplorer
         {
             // Set to -1 so that GetNext starts at index 0.
             ElIndex = -1;
-            GetNext();
-            return ElIndex;
+            return GetNext();
         }
 
         public static int GetBottom()
@@ -250,9 +249,9 @@ namespace AppExplorer
             {
                 // Set to Count so that GetPrev starts at the last index.
                 ElIndex = ElementList.Count();
-                GetPrev();
+                return GetPrev();
             }
-            return ElIndex;
+            return -1;
             
         }
 

@@ -55,7 +55,11 @@ namespace AppExplorer
         public bool IsHTMLElementVisible(IHTMLElement e) { return ClsHTML.IsHTMLElementVisible(e); }
         public int GetDocLength() { return ClsExplore.GetDocLength(); }
         public int GetDocumentInfo(int hwnd, ref string sURL, ref string sTitle) { return ClsExplore.GetDocInfo(hwnd, ref sURL, ref sTitle); }
-        public int DocFindFirstVisible() { return ClsExplore.GetTop(); }
+        public int DocFindFirstVisible()
+        {
+            ClsExplore.GetTop();
+            return ClsExplore.GetElIndex();
+        }
         public int SetBrowsingIndex() { return ClsExplore.SetBrowsingIndex(); }
         public int FindFocused() { return ClsExplore.FindFocusedHTML(); }
         public int SetElementFromEvent(int hwnd, uint dwObjectID, uint dwChildID) { return ClsExplore.SetElementFromEvent(hwnd, dwObjectID, dwChildID); }
@@ -71,8 +75,7 @@ namespace AppExplorer
 
         /// <summary>
         /// The reading cursor: 1 next, -1 previous, 2 first, -2 last, 0 the current entry again.
-        /// retAction is what the move returned (first and last are GetNext and GetPrev from the
-        /// list's ends); -1 for a page not read yet.
+        /// retAction is what the move returned; -1 for a page not read yet.
         /// </summary>
         public int GetElement(int iSelect, ref string Info, ref int retRole, ref int retAction, ref int retElementIndex, ref int retElementSubIndex)
         {
@@ -82,8 +85,8 @@ namespace AppExplorer
             {
                 case 1: retAction = ClsExplore.GetNext(); break;
                 case -1: retAction = ClsExplore.GetPrev(); break;
-                case 2: ClsExplore.SetElIndex(-1); retAction = ClsExplore.GetNext(); break;
-                case -2: ClsExplore.SetElIndex(ClsExplore.GetDocLength()); retAction = ClsExplore.GetPrev(); break;
+                case 2: retAction = ClsExplore.GetTop(); break;
+                case -2: retAction = ClsExplore.GetBottom(); break;
                 default: retAction = ClsExplore.GetCurrent(); break;
             }
 
