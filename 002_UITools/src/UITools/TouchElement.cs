@@ -36,7 +36,7 @@ namespace UITools
         out Int32 pcObtained); // Pointer to the number of // children returned.
 
         [DllImport("user32.dll")]
-        static extern IntPtr WindowFromPoint(int xPoint, int yPoint);
+        static extern IntPtr WindowFromPoint(System.Drawing.Point Point);   // POINT by value, as one 64-bit argument on x64
 
         [DllImport("user32.dll", EntryPoint = "RegisterWindowMessageA")]
         public static extern int RegisterWindowMessage(string lpString);
@@ -107,7 +107,7 @@ namespace UITools
             xpos = x;
             ypos = y;
 
-            IntPtr ptAppWin = WindowFromPoint(x, y);    // because AutomationElement.FromPoint gets desktop element only
+            IntPtr ptAppWin = WindowFromPoint(new System.Drawing.Point(x, y));    // because AutomationElement.FromPoint gets desktop element only
             bool bRecurse = false;  // mimo5
             bool bHTML = false;     // mimo5
             // Reset on every call, so caching only applies while an Internet Explorer_Server sits

@@ -30,7 +30,7 @@ namespace UITools
         /// </summary>
         public static string AccElementFromPoint(int x, int y)
         {
-            AccWalk(WindowFromPoint(x, y).ToInt32());
+            AccWalk(WindowFromPoint(new System.Drawing.Point(x, y)).ToInt32());
             AccTree(0);
             return AccTreeFromPoint(x, y);
         }
