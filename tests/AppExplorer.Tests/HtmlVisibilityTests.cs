@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using System.Runtime.Remoting;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
+using System.Windows.Automation;
 using AppExplorer;
+using ManagedWinapi.Accessibility;
 using Xunit;
 
 /// <summary>
@@ -78,5 +80,28 @@ public class HtmlVisibilityTests
         Style(hidden)["display"] = "none";
         var e = Element(Element(hidden.GetTransparentProxy()).GetTransparentProxy());
         Assert.False(Visible(e));
+    }
+
+    [Fact]
+    public void AFailedConversionOrAWindowWithoutAPageKeepsNothingOfAnEarlierOne()
+    {
+        StandInDesktop.LoadXml("<Desktop><Button name='OK'/></Desktop>");
+        var ok = new SystemAccessibleObject(StandInDesktop.Find("OK"), 0);   // htmlnav.dll can't convert it here
+        var earlier = Element();
+        earlier.Props["tagName"] = "INPUT";
+        earlier.Props["sourceIndex"] = 7;
+        var thisElem = typeof(ClsHTML).GetField("ThisElem");
+
+        thisElem.SetValue(null, earlier.GetTransparentProxy());
+        Assert.Equal(0, ClsHTML.SourceIndex(ok));
+        thisElem.SetValue(null, earlier.GetTransparentProxy());
+        Assert.EndsWith("no element ", ClsHTML.GetElementTagName(ok));
+
+        var all = new Fake();
+        all.Props["length"] = 5;
+        var page = new Fake();
+        page.Props["all"] = all.GetTransparentProxy();
+        typeof(ClsHTML).GetField("document").SetValue(null, page.GetTransparentProxy());
+        Assert.Equal(0, ClsHTML.LoadDoc(IntPtr.Zero));   // a window with no page
     }
 }

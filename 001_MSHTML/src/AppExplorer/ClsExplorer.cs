@@ -80,6 +80,11 @@ namespace AppExplorer
         private static bool PendingTimerEvent = false;
         private static int ReorderEventCount = 0;
         private static int ReorderEventCount_Saved = 0;
+        /// <summary>
+        /// Taken by the structure events, the timer's reload and every Explorer call, so the list
+        /// is never rebuilt while it is read.
+        /// </summary>
+        internal static readonly object PageLock = new object();
         private static bool IsW8App = false;
 
         public static int GetDocLength() { return ElementList.Count() ; }
@@ -214,6 +219,7 @@ namespace AppExplorer
             {
                 Automation.RemoveStructureChangedEventHandler(
                         HookedDoc, StructureChangeHandler);
+                StructureChangeHandler = null;
             }
 
 
@@ -506,6 +512,8 @@ namespace AppExplorer
 
         private static void OnStructureChange(object src, StructureChangedEventArgs e)
         {
+          lock (PageLock)
+          {
             // Only ChildrenReordered counts. Every such event bumps the counter, but only the
             // first one starts a timer, until the reload clears PendingTimerEvent.
             if (e.StructureChangeType == StructureChangeType.ChildrenReordered)
@@ -519,6 +527,7 @@ namespace AppExplorer
                     _timer.Enabled = true;
                 }
             }
+          }
         }
 
         /// <summary>
@@ -530,6 +539,8 @@ namespace AppExplorer
         /// </summary>
         private static void _timer_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
         {
+          lock (PageLock)
+          {
            if(ReorderEventCount_Saved == ReorderEventCount)
            {
                ReorderEventCount = 0;
@@ -543,6 +554,7 @@ namespace AppExplorer
 
            ReorderEventCount_Saved = ReorderEventCount;
 
+          }
         }
 
 

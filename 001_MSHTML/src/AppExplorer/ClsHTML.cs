@@ -12,7 +12,8 @@ namespace AppExplorer
 {
     /// <summary>
     /// All state is static and shared between calls. document holds the last page fetched through
-    /// WM_HTML_GETOBJECT, and Docs holds the last enumeration. Calls must not overlap.
+    /// WM_HTML_GETOBJECT (null when the window last asked supplied none), and Docs holds the last
+    /// enumeration. Calls must not overlap.
     /// </summary>
     public static class ClsHTML
     {
@@ -43,7 +44,7 @@ namespace AppExplorer
         public static IHTMLElement ActElem = null;
         /// <summary>
         /// ThisElem is shared by every method that converts an accessible object, so it holds the
-        /// element from the most recent conversion in any of them.
+        /// element from the most recent conversion in any of them, or null when that one failed.
         /// </summary>
         public static IHTMLElement ThisElem = null;
 
@@ -111,6 +112,7 @@ namespace AppExplorer
         {
             int Ret = 0;
 
+            ThisElem = null;
             try
             {
                 IACCConvertToIHTML(ao.IAccessible, ref ThisElem);
@@ -179,6 +181,7 @@ namespace AppExplorer
             string Ret = "";
 
 
+            ThisElem = null;
             try
             {
                 IACCConvertToIHTML(ao.IAccessible, ref ThisElem);
@@ -201,6 +204,7 @@ namespace AppExplorer
         {
             string Ret = "";
 
+            ThisElem = null;
             try
             {
                 IACCConvertToIHTML(ao.IAccessible, ref ThisElem);
@@ -235,6 +239,7 @@ namespace AppExplorer
 
             OutputDebugString("APPACC.GetDocUrl");
 
+            ThisElem = null;
             try
             {
                 IACCConvertToIHTML(ao.IAccessible, ref ThisElem);
@@ -263,6 +268,7 @@ namespace AppExplorer
         {
             int Ret = 1;
 
+            ThisElem = null;
             try
             {
                 IACCConvertToIHTML(ao.IAccessible, ref ThisElem);
@@ -295,6 +301,7 @@ namespace AppExplorer
 
             //////////////
 
+            ThisElem = null;
             try
             {
                 Err = IACCConvertToIHTML(ao.IAccessible, ref ThisElem);
@@ -358,6 +365,7 @@ namespace AppExplorer
 
             //////////////
 
+            ThisElem = null;
             try
             {
                 Err = IACCConvertToIHTML(ao.IAccessible, ref ThisElem);
@@ -462,6 +470,7 @@ namespace AppExplorer
             string Ret = "EMPTY";
             int Err = 0;
 
+            ThisElem = null;
             try
             {
                 Err = IACCConvertToIHTML(ao.IAccessible, ref ThisElem);
@@ -525,7 +534,7 @@ namespace AppExplorer
 
         public static int GetLine(IntPtr hWnd, ref string Line)
         {
-            // Stays -1 when no document is found or the focused element is not an INPUT. 0 means
+            // Stays -1 when no document is found or no INPUT has the focus. 0 means
             // the range text was null.
             int Ret = -1;
 
@@ -535,7 +544,7 @@ namespace AppExplorer
                 ActElem = document.activeElement;
                 // MSHTML reports HTML tag names in upper case, so the comparison is against
                 // "INPUT" exactly.
-                if (ActElem.tagName.Equals("INPUT"))
+                if (ActElem != null && ActElem.tagName.Equals("INPUT"))
                 {
                     IHTMLTxtRange aRange = (IHTMLTxtRange)document.selection.createRange();
                     if (aRange != null)
@@ -662,6 +671,7 @@ namespace AppExplorer
             int Ret = 0;
             int RetVal;
             Boolean isVal = false;
+            document = null;
 
             if (!hWnd.Equals(IntPtr.Zero))
             {
