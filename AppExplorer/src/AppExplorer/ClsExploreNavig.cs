@@ -156,10 +156,10 @@ namespace AppExplorer
 
             switch (KeyCode)
             {
-                case 37: Col--; break;
-                case 38: RowNum--; break;
-                case 39: Col++; break;
-                case 40: RowNum++; break;
+                case (int)Keys.Left: Col--; break;
+                case (int)Keys.Up: RowNum--; break;
+                case (int)Keys.Right: Col++; break;
+                case (int)Keys.Down: RowNum++; break;
                 default: return -1;
             }
 

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Text;
 using System.Windows.Automation;
+using System.Windows.Forms;
 using ManagedWinapi.Accessibility;
 
 namespace UITools
@@ -130,7 +131,7 @@ namespace UITools
             if (DocMethod != 0) { return (UiDoc.IndexOf(Focused())); }
             for (int i = 0; i < DocCount; i++)
             {
-                if ((TouchElement.AccEntry(i).State & 0x4) != 0) { return (i); }    // STATE_SYSTEM_FOCUSED
+                if ((TouchElement.AccEntry(i).State & (int)AccessibleStates.Focused) != 0) { return (i); }
             }
             return (-1);
         }
@@ -148,7 +149,7 @@ namespace UITools
                 try
                 {
                     if (Action == 0) { sao.DoDefaultAction(); return (1); }
-                    if (Action == 1) { sao.IAccessible.accSelect(1 /*SELFLAG_TAKEFOCUS*/, sao.ChildID); return (1); }
+                    if (Action == 1) { sao.IAccessible.accSelect((int)AccessibleSelection.TakeFocus, sao.ChildID); return (1); }
                 }
                 catch { }
                 return (0);

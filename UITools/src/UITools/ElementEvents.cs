@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
+using System.Windows.Forms;
 using ManagedWinapi.Accessibility;
 
 namespace UITools
@@ -58,7 +59,7 @@ namespace UITools
         public string GetDialogToolTip(int hwnd, uint dwObjectID, uint dwChildID)
         {
             SystemAccessibleObject sao = FromEvent(hwnd, dwObjectID, dwChildID);
-            if ((sao == null) || (sao.RoleIndex != 13)) { return (""); }   // ROLE_SYSTEM_TOOLTIP
+            if ((sao == null) || (sao.RoleIndex != (int)AccessibleRole.ToolTip)) { return (""); }
             string name = sao.Name;
             if (name == null) { name = ""; }
             return (name);

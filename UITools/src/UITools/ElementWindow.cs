@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Windows.Automation;
+using System.Windows.Forms;
 
 namespace UITools
 {
@@ -131,8 +132,8 @@ namespace UITools
             foreach (AutomationElement item in AllOfType(pane, ControlType.ListItem)) { results.Add(item); }
 
             int i = results.IndexOf(Focused());
-            if (KeyCode == 40) { i++; }
-            else if (KeyCode == 38) { i--; }
+            if (KeyCode == (int)Keys.Down) { i++; }
+            else if (KeyCode == (int)Keys.Up) { i--; }
             else { return (""); }
             if ((i < 0) || (i >= results.Count)) { return (""); }
 

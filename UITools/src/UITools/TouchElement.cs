@@ -837,14 +837,14 @@ namespace UITools
                         int RoleI = AccList[i].RoleIndex;
                         String RoleS = AccList[i].RoleString;
 
-                        if (RoleI == 43)   //  Button
+                        if (RoleI == (int)AccessibleRole.PushButton)
                         {
                             OutputDebugString(" + Button " + AccList[i].Description);
                             string BVal = AccList[i].Value;
                             if (!string.IsNullOrEmpty(BVal)) { OutputDebugString(" + Button.Value " + BVal); }
                         }
 
-                        if (RoleI == 40)   //  Grafic
+                        if (RoleI == (int)AccessibleRole.Graphic)
                         {
                             OutputDebugString(" + graph " + AccList[i].Description);
                             string BVal = AccList[i].Value;
