@@ -437,14 +437,14 @@ namespace AppExplorer
                 // here.
                 if (bFiredFocus == false)
                 {
-                    if ((int)ElementList[ElIndex].Role == (int)AccessibleRole.CheckButton ||
-                        (int)ElementList[ElIndex].Role == (int)AccessibleRole.RadioButton)
+                    if (ElementList[ElIndex].Role == (int)AccessibleRole.CheckButton ||
+                        ElementList[ElIndex].Role == (int)AccessibleRole.RadioButton)
                     {
                         if ((State & (int)AccessibleStates.Checked) != 0)
                             ret += " zatrženo" ;
                     }
 
-                    if ((int)ElementList[ElIndex].Role == (int)AccessibleRole.Link ||
+                    if (ElementList[ElIndex].Role == (int)AccessibleRole.Link ||
                         (ElementList[ElIndex].State & (int)AccessibleStates.Linked) != 0)
                     {
                         ClsPread.Play("buttons.wav");
@@ -574,8 +574,7 @@ namespace AppExplorer
             string docRole = foc.Current.ControlType.LocalizedControlType.ToString();
             ClsDebug.Print("APPACC.ReadPage.Role " + docRole);
         
-            string docName = docRole;
-            docName = foc.Current.Name.ToString();
+            string docName = foc.Current.Name.ToString();
 
         
             bool ok = false;
@@ -699,7 +698,7 @@ namespace AppExplorer
 
             for (int j = 0; j < ElementList.Count; j++)
             {
-                bool Last = (j+1) >= ElementList.Count ? true : false ;
+                bool Last = (j+1) >= ElementList.Count ;
 
                 string Element = ElementList[j].Name;
                 int Role = ElementList[j].Role;
@@ -891,7 +890,6 @@ namespace AppExplorer
                                 int c2 = ElementList[j + 1].Name.ElementAt(0);
                                 if (c1 == 32 && c2 == 160)
                                 {
-                                    ElementStatus[j] = 0;
                                     ElementStatus[j] = 0;
                                 }
                             }

@@ -359,7 +359,6 @@ namespace AppExplorer
 
         public static bool IsElementVisible(SystemAccessibleObject ao)
         {
-            string Ret = "";
             int Err = 0;
             bool isVisible = true;
 
@@ -372,7 +371,6 @@ namespace AppExplorer
             }
             catch (SystemException sysE)
             {
-                Ret += "ERR:" + sysE.Message;
             }
 
             if ((Err == 0) && (ThisElem != null))
@@ -401,10 +399,9 @@ namespace AppExplorer
 
         public static bool IsHTMLElementVisible(IHTMLElement Elm)
         {
-            int Err = 0;
             bool isVisible = true;
 
-            if ((Err == 0) && (Elm != null))
+            if (Elm != null)
             {
                 isVisible = ElementStyleVisible(Elm);
                 if (isVisible)
