@@ -7,6 +7,7 @@ using MSHTML;
 using Accessibility;
 using System.Linq;
 using ManagedWinapi.Accessibility;
+using System.Windows.Forms;
 
 namespace AppExplorer
 {
@@ -815,8 +816,8 @@ namespace AppExplorer
             // walked.
             switch (ROLE)
             {
-                case 10: break;
-                case 15: break;
+                case (int)AccessibleRole.Client: break;
+                case (int)AccessibleRole.Document: break;
                 case ROLE_SYSTEM_PANE:
                     GetDocElem(sao);
                     break;
